@@ -6,6 +6,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Scrutor;
 using GALREVAN.ApplicationMng.Business;
+using GALREVAN.ApplicationMng.Business.Interceptors;
 using GALREVAN.ApplicationMng.Db;
 using GALREVAN.ApplicationMng.Db.Configs;
 using GALREVAN.Framework.Cache.Integrations;
@@ -18,11 +19,13 @@ public static class ServiceCollectionExtensions
         services.RegisterApplicationManagementDbServices(configuration);
         services.AddScoped<IApplicationRepository, ApplicationRepository>()
                 .AddScoped<IApplicationService, ApplicationService>();
+        services.ScanType(typeof(IApplicationAfterSavedInterceptor));
         return services;
     }
 
     public static IServiceCollection RegisterApplicationManagementDbServices(this IServiceCollection services, IConfiguration configuration)
     {
+        AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
         var dbSettings = configuration.GetSection("ApplicationDbSettings").Get<ApplicationDbSettings>();
         if (dbSettings == null || string.IsNullOrWhiteSpace(dbSettings.ConnectionString))
             dbSettings = configuration.GetSection("UserDBSettings").Get<ApplicationDbSettings>();

@@ -1,0 +1,6 @@
+namespace GALREVAN.Framework.Common;
+
+public class RequestUser
+{
+    public Guid UserId { get; set; }
+}
