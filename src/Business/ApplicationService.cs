@@ -6,12 +6,11 @@ using GALREVAN.ApplicationMng.Entities;
 using GALREVAN.Framework.Common;
 using GALREVAN.Framework.Common.Extensions;
 using GALREVAN.Framework.Business;
+using GALREVAN.ApplicationMng.Business;
+using GALREVAN.ApplicationMng.Business.Interceptors;
+using GALREVAN.ApplicationMng.Business.Models;
 
 namespace GALREVAN.Identity.Business;
-
-using global::GALREVAN.ApplicationMng.Business;
-using global::GALREVAN.ApplicationMng.Business.Interceptors;
-using global::GALREVAN.ApplicationMng.Business.Models;
 
 public class ApplicationService : IApplicationService
 {
